@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class LifeHUDElement : MonoBehaviour{
+	
+	public abstract void LostLife();
+ 
+}

@@ -1,0 +1,13 @@
+namespace SelbeRio.Data.IO
+{
+    public interface ISaveFileIO
+    {
+        public delegate void FileWriteHandler(bool success);
+
+        string ReadFile(string folderName, string fileName, bool encrypted);
+        void   WriteFile(string folderName, string fileName, string data, bool encrypted);
+        bool   SaveFileExists(string folderName, string fileName);
+
+        event FileWriteHandler FileWriteCompelte;
+    }
+}

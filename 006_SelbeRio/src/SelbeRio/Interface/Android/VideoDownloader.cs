@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.Video;
+
+namespace SelbeRio.Interface.Android
+{
+    public class VideoDownloader : MonoBehaviour
+    {
+        public VideoDownloader()
+        {
+        }
+    }
+}
