@@ -1,4 +1,4 @@
-using EduUtils.SimpleJSON;
+using SimpleJSON;
 
 namespace SelbeRio.Data.IO.Common
 {
