@@ -114,7 +114,7 @@ namespace SimpleJSON
             switch (kind)
             {
                 case JsonValueKind.Object:
-                    return "{" + string.Join(",", children.Select(c => JsonSerializer.Serialize(c.Key) + ":" + c.Value)) + "}";
+                    return "{" + string.Join(",", children.Select(c => JsonSerializer.Serialize(c.Key) + ":" + c.Value.ToString())) + "}";
                 case JsonValueKind.Array:
                     return "[" + string.Join(",", children.Values) + "]";
                 case JsonValueKind.String:

@@ -1,9 +1,8 @@
 #nullable disable warnings
 
 using UnityEngine;
-using SelbeRio.Events;
+using EduUtils.Events;
 using SelbeRio.Visual;
-using TMPro;
 using DG.Tweening;
 using SelbeRio.Common;
 

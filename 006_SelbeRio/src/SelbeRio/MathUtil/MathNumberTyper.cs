@@ -1,7 +1,7 @@
 #nullable disable warnings
 
 using UnityEngine;
-using SelbeRio.Events;
+using EduUtils.Events;
 using SelbeRio.Visual;
 
 namespace SelbeRio.MathUtil

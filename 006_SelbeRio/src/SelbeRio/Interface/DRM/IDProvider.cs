@@ -66,7 +66,12 @@ namespace SelbeRio.Interface.DRM
 
         public bool createIDers()
         {
-            return false;
+#if UNITY_ANDROID
+            iders = new IPlatformID[] { new Android.AndroidID(), new Android.GoogleID() };
+#else
+            iders = new IPlatformID[] { new Windows.HardwareID() };
+#endif
+            return !string.IsNullOrEmpty(getHighestOrderID());
         }
     }
 }

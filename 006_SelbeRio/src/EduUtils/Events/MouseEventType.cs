@@ -1,0 +1,9 @@
+namespace EduUtils.Events
+{
+    public enum MouseEventType
+    {
+        MouseDown,
+        MouseUp,
+        CLICK
+    }
+}

@@ -1,0 +1,8 @@
+namespace SelbeRio.Interface.DRM.Helpers
+{
+    public interface IPlatformID
+    {
+        CodeAuthType getAuthType();
+        string getID();
+    }
+}
