@@ -3,7 +3,6 @@ using DG.Tweening;
 using EduUtils.GameUtil;
 using UnityEngine;
 using SelbeRio.Visual;
-using UnityEngine.Animations;
 
 public class AcidSwabManager : MonoBehaviour
 {

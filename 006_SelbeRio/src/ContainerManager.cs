@@ -3,7 +3,6 @@ using EduUtils.Events;
 using EduUtils.GameUtil;
 using SelbeRio.Visual;
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 
 public class ContainerManager : MonoBehaviour

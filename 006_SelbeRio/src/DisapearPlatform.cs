@@ -1,11 +1,8 @@
 using DG.Tweening;
 using DG.Tweening.Core;
-using DG.Tweening.Plugins.Options;
-using EduUtils.Animations;
 using EduUtils.Events;
 using UnityEngine;
 using EduUtils;
-using UnityEngine.Animations;
 using UnityEngine.UI;
 
 public class DisapearPlatform : MonoBehaviour

@@ -137,7 +137,7 @@ public class EDUTextRenderer : MonoBehaviour
                 offsetY += tempOffsetY + betweenLineDis;
                 tempOffsetY = 0;
 
-                if (col >= maxCharLine)
+                if (col >= maxCharLine && chars[i] != '\n')
                 {
                     //go back to char that we dont have enought space on the last line
                     i--;

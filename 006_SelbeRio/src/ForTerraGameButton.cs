@@ -1,14 +1,10 @@
 using UnityEngine;
 using System.IO;
-using ObnorixUtils.Data;
-using ObnorixUtils.Interface.Data;
-using ObnorixUtils.Events;
-using ObnorixUtils.Sound;
+using SelbeRio.Data;
+using EduUtils.Events;
 using UnityEngine.UI;
-using ObnorixUtils.Interface.UI;
-using ObnorixUtils.Interface.Navigation;
-using ObnorixUtils.Common;
-using AVPPlayer = RenderHeads.Media.AVProVideo.MediaPlayer;
+using SelbeRio.Visual.UI;
+using SelbeRio.Interface.Navigation;
 using System.Net;
 using System.Net.Http;
 
@@ -16,7 +12,7 @@ public class ForTerraGameButton : MonoBehaviour {
 
 	public string ForTerraCheckURL = "http://updates.example/VERSIONS/4terra";
 
-	public MessageBox msgBox;
+	public FallbackMessageBox msgBox;
 	public SpriteRenderer sRenderer;
 
 	bool checkDone;
@@ -34,10 +30,10 @@ public class ForTerraGameButton : MonoBehaviour {
 			sRenderer.color = new Color (1f, 1f, 1f, 0.5f);
 		}
 
-        SaveFile file = new SaveFile("4Terra", "DRM", true);
+        JSONSaveFile file = new JSONSaveFile("4Terra", "DRM", true);
         file["parent_activated"].AsBool = save.OwnsFullVersion;
         file["NONCE"].AsInt = Random.Range(1, 1000000);
-        file.Flush();
+        file.flush();
         Debug.Log("Saved ForTerraSave: " + file["parent_activated"].AsBool.ToString() + " " + file["NONCE"].AsInt.ToString());
 
     }

@@ -2,13 +2,13 @@ using UnityEngine;
 
 using System;
 using UnityEngine.UI;
-using ObnorixUtils.GameUtil;
-using ObnorixUtils.Common;
-using ObnorixUtils.Events;
-using ObnorixUtils.Visual;
+using EduUtils.GameUtil;
+using SelbeRio.Common;
+using EduUtils.Events;
+using SelbeRio.Visual;
 using DG.Tweening;
-using ObnorixUtils.Sound;
-using ObnorixUtils.Interface.Navigation;
+using EduUtils.Sound;
+using SelbeRio.Interface.Navigation;
 
 [System.Serializable]
 public class GrilaQuestion{

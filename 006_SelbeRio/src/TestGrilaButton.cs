@@ -1,10 +1,9 @@
 using UnityEngine;
 
-using ObnorixUtils.Interface;
-using ObnorixUtils.Events;
-using ObnorixUtils.Data;
-using ObnorixUtils.Interface.Data;
-using ObnorixUtils.Interface.Navigation;
+using SelbeRio.Interface;
+using EduUtils.Events;
+using SelbeRio.Data;
+using SelbeRio.Interface.Navigation;
 
 public class TestGrilaButton : InterfaceButton {
 

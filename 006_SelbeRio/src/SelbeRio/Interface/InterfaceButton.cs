@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SelbeRio.Interface
+{
+    public class InterfaceButton : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SelbeRio.Visual.Effects
+{
+    public class ShakeBehaviour : MonoBehaviour
+    {
+    }
+}

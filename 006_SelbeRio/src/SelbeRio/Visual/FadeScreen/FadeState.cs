@@ -1,0 +1,11 @@
+namespace SelbeRio.Visual.FadeScreen
+{
+    public enum FadeState
+    {
+        UNDEFINED,
+        INVISIBLE,
+        IN,
+        VISIBLE,
+        OUT
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace SelbeRio.Visual.UI
+{
+    public class InterfaceCanvasElement : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,4 @@
+public enum TextKey
+{
+    LEVEL1_ENEMY_TEXT
+}
