@@ -8,6 +8,11 @@ public class CostumizedCharacter : MonoBehaviour
     public string charDesc;
     public CharacterViewer characterViewer;
 
+    void Start()
+    {
+        RenderCharacter();
+    }
+
     protected void RenderCharacter()
     {
 
