@@ -4,10 +4,7 @@ using UnityEngine;
 using DG.Tweening;
 using SelbeRio.Visual;
 using SelbeRio.Interface.Navigation;
-using EduUtils.Level;
-using EduUtils.Input;
 using SelbeRio.Visual.FadeScreen;
-using UnityEngine.Profiling;
 using UnityEngine.Events;
 public class AvoidMeteorits : MonoBehaviour
 {

@@ -7,11 +7,8 @@ using EduUtils.Events;
 using EduUtils.GameUtil;
 
 
-using TMPro;
 using EduUtils;
 using SelbeRio.Visual;
-using EduUtils.nUI;
-using EduUtils.Events.Activity;
 using SelbeRio.Data;
 using EduUtils.Sound;
 

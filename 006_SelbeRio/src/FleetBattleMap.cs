@@ -1,20 +1,15 @@
 using EduUtils;
-using EduUtils.Activity.Navigation;
 using SelbeRio.Data;
 using EduUtils.Events;
-using EduUtils.Events.Activity;
 using EduUtils.GameUtil;
-using EduUtils.nUI;
 using SelbeRio.Visual;
 using SelbeRio.Visual.Effects;
-using System.EDUXScripts.EduUtils.Navigation;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System;
-using EduUtils.Localization;
 using DG.Tweening;
 using UnityEngine.Events;
 

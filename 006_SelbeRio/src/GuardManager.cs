@@ -74,7 +74,7 @@ public class GuardManager : MonoBehaviour
     private void OnNextButtonClick(GameObject target, MouseEventType type)
     {
         // Other mouse event types leave the dialog open.
-        if (type == MouseEventType.MouseClick)
+        if (type == MouseEventType.CLICK)
         {
             if (GuardDialogBox != null)
                 Destroy(GuardDialogBox.gameObject);
