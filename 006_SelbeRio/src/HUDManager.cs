@@ -107,7 +107,7 @@ public class HUDManager : MonoBehaviour
 
         // CheckPoints must be non-empty. This point is used until the player reports another one.
         CurrentCheckPoint = CheckPoints[0].localPosition;
-
+        Init();
     }
 
     private void Player_BoxOpened()
@@ -215,6 +215,7 @@ public class HUDManager : MonoBehaviour
 
         // Food drain stops on death. Init restarts it after Reset.
         foodTween.Kill(false);
+        Init();
     }
 
     public void Reset()
