@@ -8,16 +8,10 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 using PropType = CharacterCreatorStep.PropType;
+using static Scene;
 
 public class CharacterCreatorTests
 {
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        return child;
-    }
-
     private static PartPicker Picker(int items, int colours, bool firstIsEmpty = false)
     {
         PartPicker picker = new GameObject("Picker").AddComponent<PartPicker>();

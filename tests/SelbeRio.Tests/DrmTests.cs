@@ -62,7 +62,7 @@ public class DrmTests : IClassFixture<LicenceServer>
     }
 
     [Fact]
-    public void ActivationIsRefusedByTheLicenceServer()
+    public void L7_ActivationIsRefusedByTheLicenceServer()
     {
         typeof(IDProvider).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         var activator = new DrmActivator(loader);
@@ -80,7 +80,7 @@ public class DrmTests : IClassFixture<LicenceServer>
     }
 
     [Fact]
-    public void PurchaseCheckIsFalseWhenNothingIsStoredOrTheServerRefuses()
+    public void L8_PurchaseCheckIsFalseWhenNothingIsStoredOrTheServerRefuses()
     {
         var purchases = new List<bool>();
         bool? supported = null;
@@ -104,7 +104,7 @@ public class DrmTests : IClassFixture<LicenceServer>
     }
 
     [Fact]
-    public void AndroidDrmReportsNoSupportAndNoPurchase()
+    public void L9_AndroidDrmReportsNoSupportAndNoPurchase()
     {
         bool? supported = null, purchased = null;
         var drm = new AndroidDRM();

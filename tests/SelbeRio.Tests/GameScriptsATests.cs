@@ -8,16 +8,10 @@ using UnityEngine.StandIn;
 using Xunit;
 using Button = AvatarMessageBox.MessageBoxButton;
 using Object = UnityEngine.Object;
+using static Scene;
 
 public class GameScriptsATests
 {
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        return child;
-    }
-
     private static ObjectSequence Sequence(GameObject parent, params string[] names)
     {
         GameObject holder = Child(parent, "Sequence");
@@ -25,12 +19,6 @@ public class GameScriptsATests
         return holder.AddComponent<ObjectSequence>();
     }
 
-    private static GameObject Prefab(string name)
-    {
-        var holder = new GameObject("Prefabs");
-        holder.SetActive(false);
-        return Child(holder, name);
-    }
 
     [Fact]
     public void G1_AcidSwabBubblesRiseSplatAndComeBackWhileGroupsShowAtRandom()

@@ -1,3 +1,5 @@
+extern alias MenuScene;
+
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,16 +12,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 public class GameScriptsBTests
 {
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        return child;
-    }
-
     private static ObjectSequence Digits(GameObject parent, int count)
     {
         GameObject holder = Child(parent, "Digits");
@@ -27,12 +23,6 @@ public class GameScriptsBTests
         return holder.AddComponent<ObjectSequence>();
     }
 
-    private static Sprite Square(string name, float width, float height)
-    {
-        Sprite sprite = Sprite.Create(new Texture2D((int)width, (int)height), new Rect(0f, 0f, width, height), new Vector2(0.5f, 0.5f));
-        sprite.name = name;
-        return sprite;
-    }
 
     private static string FreshFolder()
     {
@@ -195,6 +185,27 @@ public class GameScriptsBTests
         var file = new JSONSaveFile("4Terra", "DRM", true);
         Assert.False(file.newSaveFile || file["parent_activated"].AsBool);
         Assert.InRange(file["NONCE"].AsInt, 1, 999999);
+    }
+
+    [Fact]
+    public void S1_MenuStartShowsItsButtonsDimmedWithoutTheFullVersion()
+    {
+        FreshFolder();
+        SettingsFactory.Settings.OwnsFullVersion = false;
+        TextWriter console = System.Console.Out;
+        var log = new StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            MenuScene::Program.Main();
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.Contains("Saved ForTerraSave: False", log.ToString());
+        Assert.Contains("TestGrilaButton: dimmed, not clickable", log.ToString());
+        Assert.Contains("ForTerraGameButton: dimmed, not clickable", log.ToString());
     }
 
     [Fact]

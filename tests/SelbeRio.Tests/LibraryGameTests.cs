@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 public class LibraryGameTests
 {
@@ -22,15 +23,9 @@ public class LibraryGameTests
         }
     }
 
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        return child;
-    }
 
     [Fact]
-    public void GameMovieConfigIsHandedOverOnce()
+    public void L3_GameMovieConfigIsHandedOverOnce()
     {
         MovieConfig.Create("intro", "Menu", type: MovieConfig.MovieType.STREAMING_ASSETS);
         Assert.True(MovieConfig.Exists());
@@ -40,7 +35,7 @@ public class LibraryGameTests
     }
 
     [Fact]
-    public void DuplicateSafeComponentRunsOnlyTheFirst()
+    public void L6_DuplicateSafeComponentRunsOnlyTheFirst()
     {
         Engine.Reset();
         Counter first = new GameObject("First").AddComponent<Counter>();
@@ -53,7 +48,7 @@ public class LibraryGameTests
     }
 
     [Fact]
-    public void NumberTyperFillsDigitsFromClickedKeys()
+    public void L10_NumberTyperFillsDigitsFromClickedKeys()
     {
         Engine.Reset();
         MathKeyboard keyboard = new GameObject("Keyboard").AddComponent<MathKeyboard>();
@@ -91,7 +86,7 @@ public class LibraryGameTests
     }
 
     [Fact]
-    public void MessageBoxClosesOnAButtonAndReportsTheToggle()
+    public void L11_MessageBoxClosesOnAButtonAndReportsTheToggle()
     {
         Engine.Reset();
         bool? reported = null;

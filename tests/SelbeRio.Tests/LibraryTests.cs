@@ -12,7 +12,7 @@ using VideoConfig = Video003::SelbeRio.Interface.Video.MovieConfig;
 public class LibraryTests
 {
     [Fact]
-    public void ThreadTrackerKnowsTheMainThread()
+    public void L1_ThreadTrackerKnowsTheMainThread()
     {
         Engine.Reset();
         new GameObject("Tracker").AddComponent<UnityThreadTracker>();
@@ -25,7 +25,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void MovieConfigIsHandedOverOnce()
+    public void L3_MovieConfigIsHandedOverOnce()
     {
         VideoConfig.Create("intro", "Menu", skipable: false);
         Assert.True(VideoConfig.Exists());
@@ -63,7 +63,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void DRMBackendNeedsAListenerBeforeAQuery()
+    public void L4_DRMBackendNeedsAListenerBeforeAQuery()
     {
         var backend = new Backend();
         Assert.Throws<Exception>(() => backend.QueryPurchaseStatus());
@@ -83,7 +83,7 @@ public class RegistryTests
     private const string Key = @"Software\SelbeRio\Tests";
 
     [Fact]
-    public void RegistryWritesReadsChecksAndDeletes()
+    public void L2_RegistryWritesReadsChecksAndDeletes()
     {
         Environment.SetEnvironmentVariable("SELBERIO_REGISTRY_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "selberio-registry-tests"));
         var registry = new SelbeRio.Data.Registry.RegistryHelper();

@@ -10,28 +10,15 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Scene;
 
 public class MinigamesTests
 {
-    private static GameObject Child(GameObject parent, string name, bool active = true)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        child.SetActive(active);
-        return child;
-    }
-
     private static void Place(Component c, float x, float y)
     {
         c.transform.position = new Vector3(x, y, 0f);
     }
 
-    private static GameObject Prefab(string name)
-    {
-        var holder = new GameObject("Prefabs");
-        holder.SetActive(false);
-        return Child(holder, name);
-    }
 
     public MinigamesTests()
     {

@@ -7,23 +7,10 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Scene;
 
 public class PlatformerTests
 {
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        return child;
-    }
-
-    private static GameObject Prefab(string name)
-    {
-        var holder = new GameObject("Prefabs");
-        holder.SetActive(false);
-        return Child(holder, name);
-    }
-
     private static GameObject Thing(string name, float x, string tag = "Untagged")
     {
         var go = new GameObject(name) { tag = tag };

@@ -13,8 +13,24 @@ public class SaveFileTests
         Engine.PersistentDataPath = Directory.CreateTempSubdirectory("selberio").FullName;
     }
 
+    private class CommonSaveFileIO : SelbeRio.Data.IO.Common.AbstractSaveFileIO<Crypto>
+    {
+        public bool Verify(string contents) => TryVerify(contents);
+
+        public string RoundTrip(string text) => crypto.Decrypt(crypto.Encrypt(text));
+    }
+
     [Fact]
-    public void SaveFileIOVerifiesAndRoundTripsEncryptedFiles()
+    public void L5_CommonSaveFileIOVerifiesAndRoundTrips()
+    {
+        var io = new CommonSaveFileIO();
+        Assert.True(io.Verify("{\"level\":3}"));
+        Assert.False(io.Verify("not json {"));
+        Assert.Equal("save", io.RoundTrip("save"));
+    }
+
+    [Fact]
+    public void L5_SaveFileIOVerifiesAndRoundTripsEncryptedFiles()
     {
         var io = new SaveFileIO();
         var writes = new List<bool>();
