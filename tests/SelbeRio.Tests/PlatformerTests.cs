@@ -163,7 +163,7 @@ public class PlatformerTests
         x = enemy.transform.position.x;
         Engine.Run(1f);
         Assert.Equal(x, enemy.transform.position.x);
-        Assert.Single(Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.name == "Spit" && b.velocity.x > 0f));
+        Assert.Single(Object.FindObjectsOfType<Rigidbody2D>(), b => b.name == "Spit" && b.velocity.x > 0f);
 
         player.transform.position = new Vector3(x - 2f, 0f, 0f);
         Engine.SetButton("Fire1", true);
