@@ -18,113 +18,92 @@ namespace SimpleJSON
         }
     }
 
+    // An object node holds children; any other node holds its text (a string's value, or the raw JSON of the rest).
     public class JSONNode
     {
-        private readonly Dictionary<string, JSONNode> children = new Dictionary<string, JSONNode>();
-        private JsonValueKind kind = JsonValueKind.Object;
+        private Dictionary<string, JSONNode> children;
         private string value = "";
+        private bool isString;
+        // A node read from a missing key joins its parent under that key when it is first assigned.
         private JSONNode parent;
         private string keyInParent;
 
         internal static JSONNode From(JsonElement element)
         {
-            var node = new JSONNode { kind = element.ValueKind };
+            var node = new JSONNode();
             if (element.ValueKind == JsonValueKind.Object)
             {
-                foreach (JsonProperty property in element.EnumerateObject()) node.children[property.Name] = From(property.Value);
+                node.children = element.EnumerateObject().ToDictionary(p => p.Name, p => From(p.Value));
             }
-            else if (element.ValueKind == JsonValueKind.Array)
+            else if (element.ValueKind == JsonValueKind.String)
             {
-                int i = 0;
-                foreach (JsonElement item in element.EnumerateArray()) node.children[(i++).ToString()] = From(item);
+                node.Set(element.GetString(), true);
             }
             else
             {
-                node.value = element.ValueKind == JsonValueKind.String ? element.GetString() : element.GetRawText();
+                node.Set(element.GetRawText(), false);
             }
             return node;
         }
 
         public JSONNode this[string key]
         {
-            get { return children.TryGetValue(key, out JSONNode child) ? child : new JSONNode { kind = JsonValueKind.Null, parent = this, keyInParent = key }; }
+            get
+            {
+                JSONNode child = null;
+                return children != null && children.TryGetValue(key, out child) ? child : new JSONNode { parent = this, keyInParent = key };
+            }
             set
             {
+                if (children == null) children = new Dictionary<string, JSONNode>();
                 children[key] = value;
-                if (kind == JsonValueKind.Null) kind = JsonValueKind.Object;
                 Attach();
             }
         }
 
-        public JSONNode this[int index]
-        {
-            get { return this[index.ToString()]; }
-        }
-
-        public int Count => children.Count;
-
-        public IEnumerable<string> Keys => children.Keys;
-
         public string Value
         {
             get { return value; }
-            set { Set(JsonValueKind.String, value); }
+            set { Set(value, true); }
         }
 
         public int AsInt
         {
-            get { return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int n) ? n : 0; }
-            set { Set(JsonValueKind.Number, value.ToString(CultureInfo.InvariantCulture)); }
+            get { int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int n); return n; }
+            set { Set(value.ToString(CultureInfo.InvariantCulture), false); }
         }
 
         public bool AsBool
         {
-            get { return bool.TryParse(value, out bool b) ? b : !string.IsNullOrEmpty(value) && value != "0"; }
-            set { Set(value ? JsonValueKind.True : JsonValueKind.False, value ? "true" : "false"); }
+            get { return bool.TryParse(value, out bool b) && b; }
+            set { Set(value ? "true" : "false", false); }
         }
 
-        private void Set(JsonValueKind newKind, string newValue)
+        private void Set(string text, bool asString)
         {
-            kind = newKind;
-            value = newValue;
+            children = null;
+            value = text;
+            isString = asString;
             Attach();
         }
 
         private void Attach()
         {
             if (parent == null) return;
-            if (parent.kind == JsonValueKind.Null) parent.kind = JsonValueKind.Object;
-            parent.children[keyInParent] = this;
-            parent.Attach();
+            JSONNode p = parent;
             parent = null;
+            p[keyInParent] = this;
         }
 
         public static implicit operator JSONNode(string s)
         {
-            return new JSONNode { kind = JsonValueKind.String, value = s };
-        }
-
-        public static implicit operator string(JSONNode node)
-        {
-            return node?.value;
+            return new JSONNode { value = s, isString = true };
         }
 
         public override string ToString()
         {
-            switch (kind)
-            {
-                case JsonValueKind.Object:
-                    return "{" + string.Join(",", children.Select(c => JsonSerializer.Serialize(c.Key) + ":" + c.Value.ToString())) + "}";
-                case JsonValueKind.Array:
-                    return "[" + string.Join(",", children.Values) + "]";
-                case JsonValueKind.String:
-                    return JsonSerializer.Serialize(value);
-                case JsonValueKind.Null:
-                case JsonValueKind.Undefined:
-                    return "null";
-                default:
-                    return value;
-            }
+            if (children != null) return "{" + string.Join(",", children.Select(c => JsonSerializer.Serialize(c.Key) + ":" + c.Value)) + "}";
+            return isString ? JsonSerializer.Serialize(value) : value;
         }
     }
 }
