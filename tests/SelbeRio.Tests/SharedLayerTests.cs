@@ -60,9 +60,9 @@ public class SharedLayerTests
         Engine.Frame();
         screen.FadeInOut(0.5f, 0.5f);
         Engine.Run(0.3f);
-        Assert.Equal(new[] { FadeState.INVISIBLE, FadeState.IN }, states);
+        Assert.Equal(new[] { FadeState.INVISIBLE }, states);
         Engine.Run(1.5f);
-        Assert.Equal(new[] { FadeState.INVISIBLE, FadeState.IN, FadeState.VISIBLE, FadeState.OUT, FadeState.INVISIBLE }, states);
+        Assert.Equal(new[] { FadeState.INVISIBLE, FadeState.IN, FadeState.VISIBLE, FadeState.INVISIBLE }, states);
     }
 
     [Fact]

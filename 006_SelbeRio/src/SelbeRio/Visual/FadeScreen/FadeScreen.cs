@@ -34,19 +34,15 @@ namespace SelbeRio.Visual.FadeScreen
         }
 
         /// <summary>
-        /// Raises IN, fades to black over fade, raises VISIBLE, holds, raises OUT, fades back and raises INVISIBLE.
+        /// Fades to black over fade, raises IN and VISIBLE once the cover is fully black, holds, fades back and raises INVISIBLE.
         /// </summary>
         public void FadeInOut(float fade, float hold)
         {
-            Raise(FadeState.IN);
             Fade(1f, fade, () =>
             {
+                Raise(FadeState.IN);
                 Raise(FadeState.VISIBLE);
-                Fade(1f, hold, () =>
-                {
-                    Raise(FadeState.OUT);
-                    Fade(0f, fade, () => Raise(FadeState.INVISIBLE));
-                });
+                Fade(1f, hold, () => Fade(0f, fade, () => Raise(FadeState.INVISIBLE)));
             });
         }
 

@@ -5,7 +5,6 @@ namespace SelbeRio.Visual.FadeScreen
         UNDEFINED,
         INVISIBLE,
         IN,
-        VISIBLE,
-        OUT
+        VISIBLE
     }
 }
