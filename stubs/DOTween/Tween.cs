@@ -36,8 +36,7 @@ namespace DG.Tweening
     {
         Unset,
         Linear,
-        InQuad,
-        OutQuad
+        InQuad
     }
 
     public enum LoopType

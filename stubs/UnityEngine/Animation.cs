@@ -49,27 +49,13 @@ namespace UnityEngine
     {
         private MinMaxCurve startSizeX = 1f;
         private float duration = 5f;
-        [NonSerialized] private bool playing = true;
         [NonSerialized] private float playedAt = Time.time;
 
         public MainModule main => new MainModule(this);
 
-        public bool isPlaying => IsAlive();
-
-        public void Play()
-        {
-            playing = true;
-            playedAt = Time.time;
-        }
-
-        public void Stop()
-        {
-            playing = false;
-        }
-
         public bool IsAlive()
         {
-            return playing && Time.time - playedAt < duration;
+            return Time.time - playedAt < duration;
         }
 
         public struct MainModule
@@ -85,12 +71,6 @@ namespace UnityEngine
             {
                 get { return system.startSizeX; }
                 set { system.startSizeX = value; }
-            }
-
-            public float duration
-            {
-                get { return system.duration; }
-                set { system.duration = value; }
             }
         }
 

@@ -32,10 +32,5 @@ namespace UnityEngine
             playing = true;
             playedAt = Time.time;
         }
-
-        public void Stop()
-        {
-            playing = false;
-        }
     }
 }

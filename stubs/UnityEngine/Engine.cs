@@ -28,7 +28,6 @@ namespace UnityEngine.StandIn
         private static readonly List<Tuple<Object, float>> pendingDestroy = new List<Tuple<Object, float>>();
         private static readonly Dictionary<Tuple<Type, string>, MethodInfo> methods = new Dictionary<Tuple<Type, string>, MethodInfo>();
         internal static readonly Dictionary<string, bool> buttons = new Dictionary<string, bool>();
-        internal static readonly Dictionary<string, bool> buttonsLastFrame = new Dictionary<string, bool>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static event Action PhysicsStep;
         internal static bool quitRequested;
@@ -56,8 +55,6 @@ namespace UnityEngine.StandIn
                 DestroyNow(entry.Item1);
             }
             if (sceneToLoad != null) LoadScene();
-            buttonsLastFrame.Clear();
-            foreach (var button in buttons) buttonsLastFrame[button.Key] = button.Value;
         }
 
         public static void Run(float seconds, float deltaTime = 1f / 60f)
@@ -104,7 +101,6 @@ namespace UnityEngine.StandIn
             timers.Clear();
             pendingDestroy.Clear();
             buttons.Clear();
-            buttonsLastFrame.Clear();
             axes.Clear();
             Time.time = 0f;
             Time.frameCount = 0;
@@ -326,11 +322,6 @@ namespace UnityEngine.StandIn
             timers.RemoveAll(t => t.Owner == owner && (method == null || t.Method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return timers.Any(t => t.Owner == owner && t.Method == method);
-        }
-
         private static void RunTimers()
         {
             foreach (Timer timer in timers.Where(t => t.Due <= Time.time + 1e-5f).ToList())
@@ -354,11 +345,7 @@ namespace UnityEngine.StandIn
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -368,18 +355,16 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-
-        public float progress => isDone ? 1f : 0f;
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour Owner;
         internal readonly IEnumerator Routine;

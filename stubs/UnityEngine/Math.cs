@@ -15,7 +15,6 @@ namespace UnityEngine
         public static float Sqrt(float f) => MathF.Sqrt(f);
         public static float Pow(float f, float p) => MathF.Pow(f, p);
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
-        public static float Sign(float f) => f >= 0f ? 1f : -1f;
     }
 
     public static class Random

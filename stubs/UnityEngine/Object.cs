@@ -154,11 +154,6 @@ namespace UnityEngine
             active = value;
         }
 
-        public bool CompareTag(string other)
-        {
-            return tag == other;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -227,16 +222,6 @@ namespace UnityEngine
         {
             return Engine.LiveObjects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
         }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.LiveObjects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
-        }
     }
 
     public class Component : Object
@@ -257,24 +242,15 @@ namespace UnityEngine
             set { gameObject.tag = value; }
         }
 
-        public bool CompareTag(string other) => gameObject.CompareTag(other);
-
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            Engine.SendToObject(gameObject, methodName, value == null ? new object[0] : new[] { value });
-        }
     }
 
     public class Behaviour : Component
@@ -316,11 +292,6 @@ namespace UnityEngine
             Engine.StopCoroutines(c => c == routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(c => c.Owner == this);
-        }
-
         public void Invoke(string methodName, float time)
         {
             Engine.AddInvoke(this, methodName, time, -1f);
@@ -339,16 +310,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             Engine.CancelInvokes(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.IsInvoking(this, methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

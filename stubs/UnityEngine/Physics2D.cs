@@ -22,7 +22,6 @@ namespace UnityEngine
         }
 
         public bool isTrigger;
-        public Vector2 offset;
 
         internal virtual Vector2 Size => Vector2.zero;
 
@@ -33,8 +32,7 @@ namespace UnityEngine
             get
             {
                 Vector3 scale = transform.lossyScale;
-                Vector3 center = transform.position + new Vector3(offset.x * scale.x, offset.y * scale.y, 0f);
-                return new Bounds(center, new Vector3(Size.x * Mathf.Abs(scale.x), Size.y * Mathf.Abs(scale.y), 0f));
+                return new Bounds(transform.position, new Vector3(Size.x * Mathf.Abs(scale.x), Size.y * Mathf.Abs(scale.y), 0f));
             }
         }
     }
@@ -61,10 +59,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
         public float distance;
-
-        public Transform transform => collider ? collider.transform : null;
 
         public static implicit operator bool(RaycastHit2D hit)
         {
@@ -98,7 +93,7 @@ namespace UnityEngine
                 if (!Slab(origin.x, direction.x, b.min.x, b.max.x, ref near, ref far)) continue;
                 if (!Slab(origin.y, direction.y, b.min.y, b.max.y, ref near, ref far)) continue;
                 if (best.collider && near >= best.distance) continue;
-                best = new RaycastHit2D { collider = c, distance = near, point = origin + direction * near };
+                best = new RaycastHit2D { collider = c, distance = near };
             }
             return best;
         }

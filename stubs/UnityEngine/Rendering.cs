@@ -9,30 +9,18 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
-
-        public int width { get; }
-
-        public int height { get; }
     }
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-
-        public Rect rect { get; private set; }
-
-        public float pixelsPerUnit { get; private set; }
-
         public Bounds bounds { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
             var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f);
             var center = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0f);
-            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, bounds = new Bounds(center, size) };
+            return new Sprite { bounds = new Bounds(center, size) };
         }
     }
 
@@ -77,13 +65,11 @@ namespace UnityEngine
     {
         private static readonly List<string> names = new List<string> { "Default" };
 
-        public string name { get; private set; }
-
         public int value { get; private set; }
 
         public int id => value;
 
-        public static SortingLayer[] layers => names.Select((n, i) => new SortingLayer { name = n, value = i }).ToArray();
+        public static SortingLayer[] layers => names.Select((n, i) => new SortingLayer { value = i }).ToArray();
 
         internal static void Use(string name)
         {

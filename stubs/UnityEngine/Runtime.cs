@@ -36,19 +36,6 @@ namespace UnityEngine
         {
             Console.WriteLine("Error: " + message);
         }
-
-        public static void LogException(Exception exception)
-        {
-            Console.WriteLine("Exception: " + exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 direction, Color color = default, float duration = 0f)
-        {
-        }
     }
 
     public static class Input
@@ -60,24 +47,9 @@ namespace UnityEngine
             return Engine.buttons.TryGetValue(buttonName, out bool held) && held;
         }
 
-        public static bool GetButtonDown(string buttonName)
-        {
-            return GetButton(buttonName) && !(Engine.buttonsLastFrame.TryGetValue(buttonName, out bool held) && held);
-        }
-
-        public static bool GetButtonUp(string buttonName)
-        {
-            return !GetButton(buttonName) && Engine.buttonsLastFrame.TryGetValue(buttonName, out bool held) && held;
-        }
-
         public static float GetAxis(string axisName)
         {
             return Engine.axes.TryGetValue(axisName, out float value) ? value : 0f;
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            return Mathf.Sign(GetAxis(axisName)) * (GetAxis(axisName) == 0f ? 0f : 1f);
         }
     }
 
@@ -86,8 +58,6 @@ namespace UnityEngine
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
 
         public static string persistentDataPath => Engine.PersistentDataPath;
-
-        public static bool isPlaying => true;
 
         public static void Quit()
         {
@@ -136,11 +106,6 @@ namespace UnityEngine
         public static T FromJson<T>(string json)
         {
             return JsonSerializer.Deserialize<T>(json, options);
-        }
-
-        public static string ToJson(object obj)
-        {
-            return JsonSerializer.Serialize(obj, obj.GetType(), options);
         }
     }
 
@@ -211,10 +176,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => listeners.Add(call);
 
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-
-        public void RemoveAllListeners() => listeners.Clear();
-
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray()) call();
@@ -227,10 +188,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
 
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-
-        public void RemoveAllListeners() => listeners.Clear();
-
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
@@ -240,25 +197,14 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler
-    {
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
+    public interface IPointerClickHandler
     {
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData(EventSystem eventSystem)
         {
         }
     }

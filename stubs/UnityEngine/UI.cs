@@ -7,33 +7,24 @@ namespace UnityEngine
 {
     public enum RenderMode
     {
-        ScreenSpaceOverlay,
-        ScreenSpaceCamera,
-        WorldSpace
+        ScreenSpaceOverlay
     }
 
     public enum TextAnchor
     {
         UpperLeft,
-        UpperCenter,
-        UpperRight,
         MiddleLeft,
         MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        MiddleRight
     }
 
     public enum HorizontalWrapMode
     {
-        Wrap,
-        Overflow
+        Wrap
     }
 
     public enum VerticalWrapMode
     {
-        Truncate,
         Overflow
     }
 
@@ -45,15 +36,11 @@ namespace UnityEngine
     {
         public int left;
         public int right;
-        public int top;
-        public int bottom;
 
         public RectOffset(int left, int right, int top, int bottom)
         {
             this.left = left;
             this.right = right;
-            this.top = top;
-            this.bottom = bottom;
         }
 
         public int horizontal => left + right;
@@ -81,16 +68,12 @@ namespace UnityEngine.UI
     {
         public enum ScaleMode
         {
-            ConstantPixelSize,
-            ScaleWithScreenSize,
-            ConstantPhysicalSize
+            ScaleWithScreenSize
         }
 
         public enum ScreenMatchMode
         {
-            MatchWidthOrHeight,
-            Expand,
-            Shrink
+            MatchWidthOrHeight
         }
 
         public ScaleMode uiScaleMode;
@@ -164,8 +147,6 @@ namespace UnityEngine.UI
     {
         public enum FitMode
         {
-            Unconstrained,
-            MinSize,
             PreferredSize
         }
 
@@ -176,8 +157,6 @@ namespace UnityEngine.UI
     {
         public enum MovementType
         {
-            Unrestricted,
-            Elastic,
             Clamped
         }
 
@@ -190,7 +169,6 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour
     {
-        public bool interactable = true;
         public Graphic targetGraphic;
     }
 
@@ -200,7 +178,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && isActiveAndEnabled) onClick.Invoke();
+            if (isActiveAndEnabled) onClick.Invoke();
         }
     }
 
@@ -222,7 +200,7 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (interactable && isActiveAndEnabled) isOn = !isOn;
+            if (isActiveAndEnabled) isOn = !isOn;
         }
     }
 }
