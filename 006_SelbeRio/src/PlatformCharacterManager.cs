@@ -41,7 +41,7 @@ public class PlatformCharacterManager : MonoBehaviour
     {
         dead = true;
         player.Freeze();
-        OnDead?.Invoke();
+        if (OnDead != null) OnDead();
     }
 
     public void ResetPosition(Vector3 position)
@@ -53,7 +53,7 @@ public class PlatformCharacterManager : MonoBehaviour
 
     private void Update()
     {
-        if (corgi.State.IsGrounded && !grounded) OnGround?.Invoke();
+        if (corgi.State.IsGrounded && !grounded && OnGround != null) OnGround();
         grounded = corgi.State.IsGrounded;
         isShooting = Input.GetButton("Fire1");
         if (!isShooting || (nextShot -= Time.deltaTime) > 0f) return;
@@ -62,16 +62,16 @@ public class PlatformCharacterManager : MonoBehaviour
         if (target == null) return;
         nextShot = shootDelay;
         Instantiate(Bullet, transform.position, Quaternion.identity).Init(target.transform);
-        if (target is EnemyController enemy)
+        if (target is EnemyController)
         {
-            enemy.TakeHP(Bullet.maxDamage, this);
+            ((EnemyController)target).TakeHP(Bullet.maxDamage, this);
             return;
         }
         var barrel = (Barrel)target;
         barrel.TakeHP();
         if (barrel.currentHP() > 0) return;
         barrel.DestroyMe();
-        BarrelDestroyed?.Invoke();
+        if (BarrelDestroyed != null) BarrelDestroyed();
     }
 
     private void OnTriggerEnter2D(Collider2D other)
@@ -82,21 +82,21 @@ public class PlatformCharacterManager : MonoBehaviour
         Damage damage = item.GetComponent<Damage>();
         ConsoleManager console = item.GetComponent<ConsoleManager>();
         Activable activable = item.GetComponent<Activable>();
-        if (food) OnFoodCollected?.Invoke(food.CollectFoodValue);
-        if (healt) OnLifeCollected?.Invoke(healt.CollectedHealthValue);
-        if (damage) OnTakeLife?.Invoke(damage.maxHitDamage, true);
+        if (food && OnFoodCollected != null) OnFoodCollected(food.CollectFoodValue);
+        if (healt && OnLifeCollected != null) OnLifeCollected(healt.CollectedHealthValue);
+        if (damage && OnTakeLife != null) OnTakeLife(damage.maxHitDamage, true);
         if (console) UseCard(console);
         if (activable)
         {
             activable.OpenDoorAction();
-            BoxOpened?.Invoke();
+            if (BoxOpened != null) BoxOpened();
         }
-        if (item.tag == "checkpoint") OnCheckPointChangerd?.Invoke(item.transform.localPosition);
-        if (item.tag == "seed") OnSeedCollected?.Invoke();
+        if (item.tag == "checkpoint" && OnCheckPointChangerd != null) OnCheckPointChangerd(item.transform.localPosition);
+        if (item.tag == "seed" && OnSeedCollected != null) OnSeedCollected();
         if (item.tag == "card")
         {
             cards.Add(item.GetComponent<ObjectSequence>().CurrentChildIndex);
-            OnCardCollected?.Invoke(cards[cards.Count - 1]);
+            if (OnCardCollected != null) OnCardCollected(cards[cards.Count - 1]);
         }
         if (food || healt || item.tag == "seed" || item.tag == "card") item.SetActive(false);
     }
@@ -107,6 +107,6 @@ public class PlatformCharacterManager : MonoBehaviour
         console.CheckCard(cards, this);
         if (!console.isOpen) return;
         cards.Remove(console.consoleCardIndex);
-        OnCardUsed?.Invoke(console.consoleCardIndex);
+        if (OnCardUsed != null) OnCardUsed(console.consoleCardIndex);
     }
 }

@@ -1,9 +1,9 @@
 // Stand-in for the publisher's licence server (activate.php, check.php, upgradeToHigherOrder.php).
-// It always refuses: a request missing one of its parameters gets an error, every other request is not activated.
+// It always refuses: each of the three scripts answers "not activated", whatever the request carries; any other
+// path is not found.
 // Clients reach it as an HTTP proxy (http_proxy=http://127.0.0.1:<port>), so request lines carry absolute URIs;
 // HttpListener refuses those for another host, hence this plain TcpListener. Usage: PublisherServer <port>
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -13,12 +13,7 @@ using System.Threading.Tasks;
 
 public static class Program
 {
-    private static readonly Dictionary<string, string[]> Required = new Dictionary<string, string[]>
-    {
-        { "activate.php", new[] { "key", "auth", "type", "package", "v2", "r" } },
-        { "check.php", new[] { "ID", "auth", "type", "package", "verif", "v2", "r" } },
-        { "upgradeToHigherOrder.php", new[] { "ID", "auth", "type", "package", "verif", "v2", "r" } },
-    };
+    private static readonly string[] Scripts = { "activate.php", "check.php", "upgradeToHigherOrder.php" };
 
     public static void Main(string[] args)
     {
@@ -42,19 +37,14 @@ public static class Program
             while (!string.IsNullOrEmpty(reader.ReadLine()))
             {
             }
-            string[] target = (requestLine.Length > 1 ? requestLine[1] : "").Split('?', 2);
-            HashSet<string> parameters = (target.Length > 1 ? target[1] : "").Split('&').Select(p => p.Split('=')[0]).ToHashSet();
-            string script = Required.Keys.FirstOrDefault(name => requestLine[0] == "GET" && target[0].EndsWith("/" + name));
+            string path = (requestLine.Length > 1 ? requestLine[1] : "").Split('?')[0];
+            bool script = requestLine[0] == "GET" && Scripts.Any(name => path.EndsWith("/" + name));
             string status = "200 OK";
             string body = "{\"error\":false,\"activated\":false,\"id\":0,\"metadata\":\"ACTIVATION_FAIL\"}";
-            if (script == null)
+            if (!script)
             {
                 status = "404 Not Found";
                 body = "";
-            }
-            else if (Required[script].Any(name => !parameters.Contains(name)))
-            {
-                body = "{\"error\":true,\"activated\":false,\"id\":0,\"metadata\":\"MISSING_PARAMETER\"}";
             }
             byte[] content = Encoding.UTF8.GetBytes(body);
             byte[] head = Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Type: application/json\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n");

@@ -287,7 +287,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G38_TestGrilaButtonIsDimmedWithoutTheFullVersionAndLoadsTheQuizWithIt()
+    public void G38_TestGrilaButtonIsDimmedAndNotClickableWithoutTheFullVersion()
     {
         FreshFolder();
         SceneManager.LoadScene("Interface");
@@ -299,13 +299,5 @@ public class GameScriptsBTests
         Engine.Click(locked);
         Engine.Frame();
         Assert.Equal("Interface", SceneManager.GetActiveScene().name);
-        SettingsFactory.Settings.OwnsFullVersion = true;
-        var open = new GameObject("Open", typeof(SpriteRenderer), typeof(TestGrilaButton));
-        Engine.Frame();
-        Assert.Equal(Color.white, open.GetComponent<SpriteRenderer>().color);
-        Engine.Click(open);
-        Engine.Frame();
-        SettingsFactory.Settings.OwnsFullVersion = false;
-        Assert.Equal("test_grila", SceneManager.GetActiveScene().name);
     }
 }

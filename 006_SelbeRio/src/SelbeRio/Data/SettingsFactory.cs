@@ -4,6 +4,16 @@ namespace SelbeRio.Data
     {
         private static ISettings settings;
 
-        public static ISettings Settings => settings ??= new SaveDataManager();
+        public static ISettings Settings
+        {
+            get
+            {
+                if (settings == null)
+                {
+                    settings = new SaveDataManager();
+                }
+                return settings;
+            }
+        }
     }
 }
