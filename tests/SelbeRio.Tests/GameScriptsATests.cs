@@ -273,7 +273,7 @@ public class GameScriptsATests
         text.lettersPrefab = new[] { "A", "B" }.Select(n =>
         {
             GameObject letter = Prefab(n);
-            letter.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f));
+            letter.AddComponent<SpriteRenderer>().sprite = Square(n, 100f, 100f);
             return letter;
         }).ToArray();
         text.sentenceObjects = new List<GameObject>();
