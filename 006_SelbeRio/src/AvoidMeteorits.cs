@@ -117,7 +117,7 @@ public class AvoidMeteorits : MonoBehaviour
         else
         {
             // Mirror branch, with the life percentage as the threshold.
-            if(randomTwo >= 0.3f && randomTwo >= lifePerc/100)
+            if(randomTwo >= 0.3f && randomOne >= lifePerc/100)
             {
                 objectToLaunch = GameObject.Instantiate(meteorPrefab, meteorStartPosition.position, Quaternion.identity);
                 objectToLaunch.setCurrentChildIndex(fuelPerc < lifePerc ? 3 : 4);

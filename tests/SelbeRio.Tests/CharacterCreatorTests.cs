@@ -64,8 +64,8 @@ public class CharacterCreatorTests
     public void G3_ArmourStepSendsPartsWithBodySuffixAndColours()
     {
         Engine.Reset();
-        PartPicker helmet = Picker(3, 1, true), gloves = Picker(2, 0);
-        var step = Armour(new[] { helmet, gloves }, SlotCategory.Helmet, SlotCategory.Gloves);
+        PartPicker helmet = Picker(3, 1, true), gloves = Picker(2, 0), pants = Picker(9, 0);
+        var step = Armour(new[] { helmet, gloves, pants }, SlotCategory.Helmet, SlotCategory.Gloves, SlotCategory.Pants);
         Creator(step).bodyType = BodyType.Female;
         var sent = Record(step);
         helmet.colorButtons[0].color = Color.red;
@@ -73,9 +73,11 @@ public class CharacterCreatorTests
         Engine.Click(helmet.items[2]);
         Engine.Click(helmet.items[0]);
         Engine.Click(gloves.items[1]);
+        Engine.Click(pants.items[8]);
         Assert.Equal((PropType.HELMET, "Sci-Fi 01 Female", Color.red), sent[0]);
         Assert.Equal("NONE Female", sent[1].name);
         Assert.Equal((PropType.GLOVES, "Sci-Fi 01", Color.white), sent[2]);
+        Assert.Equal((PropType.PANTS, "Sci-Fi Set 02 Female", Color.white), sent[3]);
     }
 
     [Fact]

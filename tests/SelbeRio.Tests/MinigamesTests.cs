@@ -205,6 +205,21 @@ public class MinigamesTests
     [InlineData(10f, 100f, 3)]
     public void AvoidMeteoritsRefillsOnlyTheLowerBar(float fuel, float life, int refill)
     {
+        List<int> launched = Launches(fuel, life);
+        Assert.Contains(refill, launched);
+        Assert.DoesNotContain(7 - refill, launched);
+    }
+
+    [Fact]
+    public void AvoidMeteoritsRefillsRarelyWhileLifeIsHigh()
+    {
+        Random.InitState(3);
+        Assert.InRange(Launches(100f, 90f).Count(i => i == 4), 0, 3);
+    }
+
+    // About a hundred launches, with the ship out of their way.
+    private static List<int> Launches(float fuel, float life)
+    {
         AvoidMeteorits game = Meteors(0f);
         Place(game.ship, 100f, 0f);
         game.launchMeteorTimer = 0.05f;
@@ -213,8 +228,7 @@ public class MinigamesTests
         game.shipHUD.fuelBar.precentage = fuel;
         game.shipHUD.lifeBar.precentage = life;
         Engine.Run(5f);
-        Assert.Contains(refill, Launched());
-        Assert.DoesNotContain(7 - refill, Launched());
+        return Launched().ToList();
     }
 
     private static GameObject Zone(GameObject parent, string tag, float x, float width)
