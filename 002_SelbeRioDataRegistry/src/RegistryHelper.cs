@@ -12,6 +12,7 @@ public class RegistryHelper : IRegistryHelper
     private const int REG_OPTION_NON_VOLATILE = 0;
     private const int REG_SZ = 1;
     private const int ERROR_SUCCESS = 0;
+    private const int ERROR_MORE_DATA = 234;
     private const int KEY_WOW64_32KEY = 0x200;
 
     [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
@@ -110,6 +111,11 @@ public class RegistryHelper : IRegistryHelper
             uint dataLength = 1024;
             byte[] buffer = new byte[dataLength];
             result = RegQueryValueEx(hKey, valueName, null!, out uint type, buffer, ref dataLength);
+            if (result == ERROR_MORE_DATA)
+            {
+                buffer = new byte[dataLength];
+                result = RegQueryValueEx(hKey, valueName, null!, out type, buffer, ref dataLength);
+            }
             if (result != ERROR_SUCCESS)
                 throw new InvalidOperationException($"Failed to read registry value. Win32 Error: {result}");
             if (type != REG_SZ)
@@ -178,6 +184,11 @@ public class RegistryHelper : IRegistryHelper
                 out uint type,
                 buffer,
                 ref dataLength);
+            if (result == ERROR_MORE_DATA)
+            {
+                buffer = new byte[dataLength];
+                result = RegQueryValueEx(hKey, valueName, null!, out type, buffer, ref dataLength);
+            }
             if (result != ERROR_SUCCESS)
             {
                 // Значение не найдено

@@ -62,7 +62,8 @@ public class AcidSwabManager : MonoBehaviour
 
         // The integer Random.Range excludes its upper bound, so maxBubbles itself is never
         // reached.
-        for (int i = 0; i < UnityEngine.Random.Range(minBubbles, maxBubbles); i++)
+        int count = UnityEngine.Random.Range(minBubbles, maxBubbles);
+        for (int i = 0; i < count; i++)
         {
             Bubbles[bubbleRandom.getRandom(false)].gameObject.SetActive(true);
         }

@@ -47,6 +47,7 @@ public class ConsoleManager : ObjectSequence
 
     public void ResetDoor()
     {
+        Door.DOKill();
         Door.GetComponent<BoxCollider2D>().enabled = true;
         isOpen = false;
         Door.localPosition = startPosition;

@@ -68,8 +68,6 @@ public class FleetBattleMap : MonoBehaviour
     public event UnityAction BombLaunched;
     public event UnityAction RadarPlaced;
 
-    IEnumerator radSoundEnumerator;
-
     // Start is called before the first frame update
     void Start()
     {
@@ -380,7 +378,7 @@ public class FleetBattleMap : MonoBehaviour
             }
         }
 
-        radSoundEnumerator = MakeRadarSoundClip();
+        IEnumerator radSoundEnumerator = MakeRadarSoundClip();
 
         // The first sound plays at once. On a find it is stopped right away (one play); otherwise
         // it is stopped after 2 s, giving plays at 0, 0.8 and 1.6 s.

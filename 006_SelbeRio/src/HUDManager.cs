@@ -283,7 +283,7 @@ public class HUDManager : MonoBehaviour
             }
 
         }
-        activedCardIndex--;
+        activedCardIndex = actives.Count;
 
         UpdateCards(actives);
     }

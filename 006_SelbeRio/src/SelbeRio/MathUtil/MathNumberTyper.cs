@@ -62,6 +62,8 @@ namespace SelbeRio.MathUtil
                 obj.setCurrentChildIndex(NoValueIndex);
             }
             currentTypingIndex = 0;
+            value = Value;
+            showCarret();
         }
 
         // Start is called before the first frame update
@@ -81,6 +83,14 @@ namespace SelbeRio.MathUtil
                 keyboard.MathKeyPressed += Keyboard_MathKeyPressed;
             }
             showCarret();
+        }
+
+        void OnDestroy()
+        {
+            if (keyboard != null)
+            {
+                keyboard.MathKeyPressed -= Keyboard_MathKeyPressed;
+            }
         }
 
         int currentTypingIndex = 0;
@@ -109,6 +119,7 @@ namespace SelbeRio.MathUtil
                     currentTypingIndex--;
                 }
                 digits[currentTypingIndex].setCurrentChildIndex(NoValueIndex);
+                value = Value;
 
                 showCarret();
             }
