@@ -1,4 +1,4 @@
-extern alias Video003;
+extern alias InterfaceVideo;
 
 using System;
 using System.Threading;
@@ -7,7 +7,7 @@ using SelbeRio.Interface.DRM.Common;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
-using VideoConfig = Video003::SelbeRio.Interface.Video.MovieConfig;
+using VideoConfig = InterfaceVideo::SelbeRio.Interface.Video.MovieConfig;
 
 public class LibraryTests
 {
