@@ -61,7 +61,7 @@ public class CharacterCreatorTests
     }
 
     [Fact]
-    public void G3_ArmourStepSendsPartsWithBodySuffixAndColours()
+    public void ArmourStepSendsPartsWithBodySuffixAndColours()
     {
         Engine.Reset();
         PartPicker helmet = Picker(3, 1, true), gloves = Picker(2, 0), pants = Picker(9, 0);
@@ -81,7 +81,7 @@ public class CharacterCreatorTests
     }
 
     [Fact]
-    public void G8_BodySliderManagerRaisesSliderAndBackEvents()
+    public void BodySliderManagerRaisesSliderAndBackEvents()
     {
         Engine.Reset();
         var manager = new GameObject("Sliders").AddComponent<BodySliderManager>();
@@ -101,7 +101,7 @@ public class CharacterCreatorTests
     }
 
     [Fact]
-    public void G13_BodyTypeItemClickSelectsThroughGroup()
+    public void BodyTypeItemClickSelectsThroughGroup()
     {
         Engine.Reset();
         var group = new GameObject("Group").AddComponent<BodyTypeGroup>();
@@ -113,7 +113,7 @@ public class CharacterCreatorTests
     }
 
     [Fact]
-    public void G14_CharacterTesterEquipsColoursRunsAndReshapes()
+    public void CharacterTesterEquipsColoursRunsAndReshapes()
     {
         Engine.Reset();
         PartList.Static = new PartList();
@@ -130,7 +130,7 @@ public class CharacterCreatorTests
     }
 
     [Fact]
-    public void G16_ColorPalletTesterLaysColoursOnTheGrid()
+    public void ColorPalletTesterLaysColoursOnTheGrid()
     {
         Engine.Reset();
         var tester = new GameObject("Tester").AddComponent<ColorPalletTester>();
@@ -143,7 +143,7 @@ public class CharacterCreatorTests
     }
 
     [Fact]
-    public void G19_CostumizedCharacterRendersItsDescription()
+    public void CostumizedCharacterRendersItsDescription()
     {
         Engine.Reset();
         PartList.Static = new PartList();
@@ -159,7 +159,7 @@ public class CharacterCreatorTests
     }
 
     [Fact]
-    public void G31_GenderChoiceFirstButtonIsMale()
+    public void GenderChoiceFirstButtonIsMale()
     {
         Engine.Reset();
         GenderChoiceStep step = Gender();
@@ -171,7 +171,7 @@ public class CharacterCreatorTests
     }
 
     [Fact]
-    public void G34_HeadStepSendsPicksAndBlocksFacialHairForFemale()
+    public void HeadStepSendsPicksAndBlocksFacialHairForFemale()
     {
         Engine.Reset();
         PartPicker hair = Picker(2, 1), beard = Picker(2, 1, true);

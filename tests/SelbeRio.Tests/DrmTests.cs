@@ -62,7 +62,7 @@ public class DrmTests : IClassFixture<LicenceServer>
     }
 
     [Fact]
-    public void L7_ActivationIsRefusedByTheLicenceServer()
+    public void ActivationIsRefusedByTheLicenceServer()
     {
         typeof(IDProvider).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         var activator = new DrmActivator(loader);
@@ -80,7 +80,7 @@ public class DrmTests : IClassFixture<LicenceServer>
     }
 
     [Fact]
-    public void L8_PurchaseCheckIsFalseWhenNothingIsStoredOrTheServerRefuses()
+    public void PurchaseCheckIsFalseWhenNothingIsStoredOrTheServerRefuses()
     {
         var purchases = new List<bool>();
         bool? supported = null;
@@ -104,7 +104,7 @@ public class DrmTests : IClassFixture<LicenceServer>
     }
 
     [Fact]
-    public void L9_AndroidDrmReportsNoSupportAndNoPurchase()
+    public void AndroidDrmReportsNoSupportAndNoPurchase()
     {
         bool? supported = null, purchased = null;
         var drm = new AndroidDRM();

@@ -21,7 +21,7 @@ public class GameScriptsATests
 
 
     [Fact]
-    public void G1_AcidSwabBubblesRiseSplatAndComeBackWhileGroupsShowAtRandom()
+    public void AcidSwabBubblesRiseSplatAndComeBackWhileGroupsShowAtRandom()
     {
         Engine.Reset();
         var pool = new GameObject("Pool").AddComponent<AcidSwabManager>();
@@ -49,7 +49,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G2_AnimatorManagerPlaysAfterTheDelayAndGoesBackToIdle()
+    public void AnimatorManagerPlaysAfterTheDelayAndGoesBackToIdle()
     {
         Engine.Reset();
         var manager = new GameObject("Anim").AddComponent<AnimatorManager>();
@@ -69,7 +69,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G4_AvatarMessageBoxShowsTheAskedButtonsAndAnswersWithTheRequestId()
+    public void AvatarMessageBoxShowsTheAskedButtonsAndAnswersWithTheRequestId()
     {
         Engine.Reset();
         var box = new GameObject("Box");
@@ -95,7 +95,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G6_BarrelSmokesWithHitsExplodesOnceAndReEnables()
+    public void BarrelSmokesWithHitsExplodesOnceAndReEnables()
     {
         Engine.Reset();
         var barrel = new GameObject("Barrel").AddComponent<Barrel>();
@@ -121,7 +121,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G9_BubbleBarCountsDownThenHidesAndForceInitFinishesAtOnce()
+    public void BubbleBarCountsDownThenHidesAndForceInitFinishesAtOnce()
     {
         Engine.Reset();
         var bubble = new GameObject("BubbleBar").AddComponent<BubbleBar>();
@@ -146,7 +146,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G10_BulletFliesTowardItsTargetAndIsGoneAfterDestroyTime()
+    public void BulletFliesTowardItsTargetAndIsGoneAfterDestroyTime()
     {
         Engine.Reset();
         var bullet = new GameObject("Bullet").AddComponent<Bullet>();
@@ -165,7 +165,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G11_CannonShootsEveryDelayTowardItsTargetWithBulletLifetime()
+    public void CannonShootsEveryDelayTowardItsTargetWithBulletLifetime()
     {
         Engine.Reset();
         var cannon = new GameObject("Cannon").AddComponent<Cannon>();
@@ -191,7 +191,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G12_CellControllerPutBombMarksTheCellAndShowsTheEnemy()
+    public void CellControllerPutBombMarksTheCellAndShowsTheEnemy()
     {
         Engine.Reset();
         var cell = new GameObject("Cell").AddComponent<CellController>();
@@ -204,7 +204,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G15_ColorPalletReportsTheClickedColourAndClosesOnce()
+    public void ColorPalletReportsTheClickedColourAndClosesOnce()
     {
         Engine.Reset();
         var pallet = new GameObject("Pallet").AddComponent<ColorPallet>();
@@ -230,7 +230,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G18_ContainerManagerGreysRightPlantsShakesWrongOnesAndReportsOnCheck()
+    public void ContainerManagerGreysRightPlantsShakesWrongOnesAndReportsOnCheck()
     {
         Engine.Reset();
         var box = new GameObject("Container");
@@ -266,7 +266,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G20_CreateSentencesLaysLettersOutWithSpacingAndWrapAndWarnsOfMissingOnes()
+    public void CreateSentencesLaysLettersOutWithSpacingAndWrapAndWarnsOfMissingOnes()
     {
         Engine.Reset();
         var text = new GameObject("Sentence").AddComponent<CreateSentences>();
@@ -295,7 +295,7 @@ public class GameScriptsATests
     }
 
     [Fact]
-    public void G21_DamageIsRemovedDestroyDelayAfterCanDestroy()
+    public void DamageIsRemovedDestroyDelayAfterCanDestroy()
     {
         Engine.Reset();
         var damage = new GameObject("Spikes").AddComponent<Damage>();

@@ -32,7 +32,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G22_DisapearPlatformVanishesUnderAFootAndReappears()
+    public void DisapearPlatformVanishesUnderAFootAndReappears()
     {
         Engine.Reset();
         var go = new GameObject("Platform");
@@ -56,7 +56,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G23_DoorControllerKeepsTheFirstDoorAndHidesTheRest()
+    public void DoorControllerKeepsTheFirstDoorAndHidesTheRest()
     {
         Engine.Reset();
         var door = new GameObject("Door").AddComponent<DoorController>();
@@ -68,7 +68,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G24_EDUTextRendererLaysOutWrappedLettersAndStopsAtAMissingSprite()
+    public void EDUTextRendererLaysOutWrappedLettersAndStopsAtAMissingSprite()
     {
         Engine.Reset();
         var text = new GameObject("Text").AddComponent<EDUTextRenderer>();
@@ -105,7 +105,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G25_ElevatorOpensAndClosesItsDoorsAndSetsBothFloorNumbers()
+    public void ElevatorOpensAndClosesItsDoorsAndSetsBothFloorNumbers()
     {
         Engine.Reset();
         Elevator first = MakeElevator("Ground", 1), second = MakeElevator("Top", 4);
@@ -128,7 +128,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G27_EnemySpawnerWarnsThenSpawnsAlongThePathDelayApart()
+    public void EnemySpawnerWarnsThenSpawnsAlongThePathDelayApart()
     {
         Engine.Reset();
         var spawner = new GameObject("Spawner").AddComponent<EnemySpawner>();
@@ -163,7 +163,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G28_FLTextSetsTheLabel()
+    public void FLTextSetsTheLabel()
     {
         Engine.Reset();
         var label = new GameObject("Label").AddComponent<FLText>();
@@ -173,7 +173,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G30_ForTerraGameButtonIsDimmedWithoutTheFullVersionAndSavesTheDRMFile()
+    public void ForTerraGameButtonIsDimmedWithoutTheFullVersionAndSavesTheDRMFile()
     {
         FreshFolder();
         SettingsFactory.Settings.OwnsFullVersion = false;
@@ -188,7 +188,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void S1_MenuStartShowsItsButtonsDimmedWithoutTheFullVersion()
+    public void MenuStartShowsItsButtonsDimmedWithoutTheFullVersion()
     {
         FreshFolder();
         SettingsFactory.Settings.OwnsFullVersion = false;
@@ -209,7 +209,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G35_MagicrenamerCopiesNumberedFilesWithTheNumberPlusThree()
+    public void MagicrenamerCopiesNumberedFilesWithTheNumberPlusThree()
     {
         string folder = FreshFolder();
         Directory.CreateDirectory(folder);
@@ -222,7 +222,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G36_SetColorWithChildrenColoursTheWholeTree()
+    public void SetColorWithChildrenColoursTheWholeTree()
     {
         Engine.Reset();
         var parent = new GameObject("Parent").AddComponent<SpriteRenderer>();
@@ -240,7 +240,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G37_TestGrilaAsksNineQuestionsScoresAndRestarts()
+    public void TestGrilaAsksNineQuestionsScoresAndRestarts()
     {
         Engine.Reset();
         var quiz = new GameObject("Quiz").AddComponent<TestGrila>();
@@ -287,7 +287,7 @@ public class GameScriptsBTests
     }
 
     [Fact]
-    public void G38_TestGrilaButtonIsDimmedAndNotClickableWithoutTheFullVersion()
+    public void TestGrilaButtonIsDimmedAndNotClickableWithoutTheFullVersion()
     {
         FreshFolder();
         SceneManager.LoadScene("Interface");

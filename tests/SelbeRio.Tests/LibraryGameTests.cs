@@ -25,7 +25,7 @@ public class LibraryGameTests
 
 
     [Fact]
-    public void L3_GameMovieConfigIsHandedOverOnce()
+    public void GameMovieConfigIsHandedOverOnce()
     {
         MovieConfig.Create("intro", "Menu", type: MovieConfig.MovieType.STREAMING_ASSETS);
         Assert.True(MovieConfig.Exists());
@@ -35,7 +35,7 @@ public class LibraryGameTests
     }
 
     [Fact]
-    public void L6_DuplicateSafeComponentRunsOnlyTheFirst()
+    public void DuplicateSafeComponentRunsOnlyTheFirst()
     {
         Engine.Reset();
         Counter first = new GameObject("First").AddComponent<Counter>();
@@ -48,7 +48,7 @@ public class LibraryGameTests
     }
 
     [Fact]
-    public void L10_NumberTyperFillsDigitsFromClickedKeys()
+    public void NumberTyperFillsDigitsFromClickedKeys()
     {
         Engine.Reset();
         MathKeyboard keyboard = new GameObject("Keyboard").AddComponent<MathKeyboard>();
@@ -86,7 +86,7 @@ public class LibraryGameTests
     }
 
     [Fact]
-    public void L11_MessageBoxClosesOnAButtonAndReportsTheToggle()
+    public void MessageBoxClosesOnAButtonAndReportsTheToggle()
     {
         Engine.Reset();
         bool? reported = null;

@@ -12,7 +12,7 @@ using VideoConfig = InterfaceVideo::SelbeRio.Interface.Video.MovieConfig;
 public class LibraryTests
 {
     [Fact]
-    public void L1_ThreadTrackerKnowsTheMainThread()
+    public void ThreadTrackerKnowsTheMainThread()
     {
         Engine.Reset();
         new GameObject("Tracker").AddComponent<UnityThreadTracker>();
@@ -25,7 +25,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void L3_MovieConfigIsHandedOverOnce()
+    public void MovieConfigIsHandedOverOnce()
     {
         VideoConfig.Create("intro", "Menu", skipable: false);
         Assert.True(VideoConfig.Exists());
@@ -63,7 +63,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void L4_DRMBackendNeedsAListenerBeforeAQuery()
+    public void DRMBackendNeedsAListenerBeforeAQuery()
     {
         var backend = new Backend();
         Assert.Throws<Exception>(() => backend.QueryPurchaseStatus());
@@ -83,7 +83,7 @@ public class RegistryTests
     private const string Key = @"Software\SelbeRio\Tests";
 
     [Fact]
-    public void L2_RegistryWritesReadsChecksAndDeletes()
+    public void RegistryWritesReadsChecksAndDeletes()
     {
         Environment.SetEnvironmentVariable("SELBERIO_REGISTRY_DIR", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "selberio-registry-tests"));
         var registry = new SelbeRio.Data.Registry.RegistryHelper();

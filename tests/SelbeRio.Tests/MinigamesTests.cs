@@ -123,7 +123,7 @@ public class MinigamesTests
     [Theory]
     [InlineData(3, 2, 2)]
     [InlineData(1, 1, 1)]
-    public void G29_FleetBattleSunkFleetAdvancesByTwoOutOfRocketsByOne(int rockets, int strikes, int step)
+    public void FleetBattleSunkFleetAdvancesByTwoOutOfRocketsByOne(int rockets, int strikes, int step)
     {
         FleetBattleMap map = Fleet(rockets);
         FleetBattleGrid grid = map.Grid;
@@ -180,7 +180,7 @@ public class MinigamesTests
     }
 
     [Fact]
-    public void G5_AvoidMeteoritsHitsChangeBarsUntilTheShipDies()
+    public void AvoidMeteoritsHitsChangeBarsUntilTheShipDies()
     {
         Random.InitState(5);
         AvoidMeteorits game = Meteors(2f);
@@ -280,7 +280,7 @@ public class MinigamesTests
     }
 
     [Fact]
-    public void G32_GuardCatchesThePlayerInItsRoomOutOfShadowOnly()
+    public void GuardCatchesThePlayerInItsRoomOutOfShadowOnly()
     {
         MainManager level = Object.Instantiate(Level());
         int alerts = 0;
@@ -301,7 +301,7 @@ public class MinigamesTests
     }
 
     [Fact]
-    public void G7_BobTheRobberRebuildsOnLossRecordsTheWin()
+    public void BobTheRobberRebuildsOnLossRecordsTheWin()
     {
         var game = new GameObject("Bob").AddComponent<BobTheRobberMain>();
         game.Level = Level();

@@ -105,7 +105,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void G17_ConsoleManagerOpensItsDoorForAMatchingCardAndResetDoorCloses()
+    public void ConsoleManagerOpensItsDoorForAMatchingCardAndResetDoorCloses()
     {
         Engine.Reset();
         PlatformCharacterManager player = Player();
@@ -126,7 +126,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void G26_EnemyPatrolsShootsAtThePlayerTurnsWhenHitAndDiesThenTheBarrelIsShot()
+    public void EnemyPatrolsShootsAtThePlayerTurnsWhenHitAndDiesThenTheBarrelIsShot()
     {
         Engine.Reset();
         PlatformCharacterManager player = Player();
@@ -179,7 +179,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void G33_HudFollowsFoodLifeCardsDeathAndSixteenSeedsEndTheLevel()
+    public void HudFollowsFoodLifeCardsDeathAndSixteenSeedsEndTheLevel()
     {
         Fresh();
         PlatformCharacterManager player = Player();
@@ -223,7 +223,7 @@ public class PlatformerTests
     }
 
     [Fact]
-    public void G39_TutorialGameAdvancesTheTrackByOneOnEnteringRightBound()
+    public void TutorialGameAdvancesTheTrackByOneOnEnteringRightBound()
     {
         Fresh();
         PlatformCharacterManager player = Player();

@@ -21,7 +21,7 @@ public class SaveFileTests
     }
 
     [Fact]
-    public void L5_CommonSaveFileIOVerifiesAndRoundTrips()
+    public void CommonSaveFileIOVerifiesAndRoundTrips()
     {
         var io = new CommonSaveFileIO();
         Assert.True(io.Verify("{\"level\":3}"));
@@ -30,7 +30,7 @@ public class SaveFileTests
     }
 
     [Fact]
-    public void L5_SaveFileIOVerifiesAndRoundTripsEncryptedFiles()
+    public void SaveFileIOVerifiesAndRoundTripsEncryptedFiles()
     {
         var io = new SaveFileIO();
         var writes = new List<bool>();
