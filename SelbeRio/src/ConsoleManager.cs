@@ -21,7 +21,7 @@ public class ConsoleManager : ObjectSequence
     {
         startPosition = Door.transform.localPosition;
         // The card index is read once here; later changes to CurrentChildIndex are ignored.
-        consoleCardIndex = (int) CurrentChildIndex;
+        consoleCardIndex = CurrentChildIndex;
     }
 
     public void CheckCard(List<int> AllCardsList, PlatformCharacterManager Player)

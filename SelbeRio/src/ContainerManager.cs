@@ -95,7 +95,7 @@ public class ContainerManager : MonoBehaviour
         if (type == MouseEventType.CLICK && canClick)
         {
             ObjectSequence seq = target.transform.GetChild(0).GetComponent<ObjectSequence>();
-            string itemName = seq.CurrentChild.name.ToString();
+            string itemName = seq.CurrentChild.name;
             // A plant already found in this group is ignored, so repeat taps neither shake nor
             // count twice.
             if (AddedItems[id].Contains(itemName))
@@ -112,7 +112,7 @@ public class ContainerManager : MonoBehaviour
             }
             AddedItems[id].Add(itemName);
             SelectedItems.Add(seq.CurrentChildIndex);
-            ItemsNames.Add(seq.CurrentChild.name.ToString());
+            ItemsNames.Add(seq.CurrentChild.name);
             // Only ever incremented, so correct finds add up across all groups.
             count++;
         }

@@ -101,7 +101,7 @@ public class CreateSentences : MonoBehaviour
                 // column but adds no width.
                 if (obj != null)
                 {
-                    GameObject sentenceObject = Instantiate(obj, gameObject.transform.position, Quaternion.identity) as GameObject;
+                    GameObject sentenceObject = Instantiate(obj, gameObject.transform.position, Quaternion.identity);
                     var prevScale = sentenceObject.transform.localScale;
                     sentenceObject.transform.SetParent(gameObject.transform);
                     // SetParent keeps world scale by default, so the prefab's own local scale is

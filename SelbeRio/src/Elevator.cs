@@ -27,7 +27,7 @@ public class Elevator : MonoBehaviour
     void LateUpdate()
     {
         // The first elevator shows its own floor; the other mirrors its partner's display.
-        if (AtachedElevator != null) ElevatorNumber.setCurrentChildIndex((int)(isFirst ? floorIndex : AtachedElevator.ElevatorNumber.CurrentChildIndex));
+        if (AtachedElevator != null) ElevatorNumber.setCurrentChildIndex(isFirst ? floorIndex : AtachedElevator.ElevatorNumber.CurrentChildIndex);
     }
 
     public void DoAction()

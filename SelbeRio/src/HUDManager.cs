@@ -7,8 +7,6 @@ using SelbeRio.Visual;
 using EduUtils.Sound;
 using DG.Tweening;
 
-using UnityEngine;
-
 /// <summary>
 /// Drives the life, food and seed bars, the card slots and the sound effects from player events.
 /// Raises reset events on death.
@@ -73,7 +71,7 @@ public class HUDManager : MonoBehaviour
     private void Start()
     {
         SoundManager.reset();
-        sManager = (SoundManager)SoundManager.getInstance();
+        sManager = SoundManager.getInstance();
         CutSound = sManager.addSound(CutClip, "SFX");
         GunSound = sManager.addSound(GunClip, "SFX");
         CollectSound = sManager.addSound(CollectClip, "SFX");
@@ -254,7 +252,7 @@ public class HUDManager : MonoBehaviour
         Cards[activedCardIndex].gameObject.SetActive(true);
         Cards[activedCardIndex].setCurrentChildIndex(cardIndex);
 
-        ParticleSystemCleaner fx = Instantiate(LightFX, Cards[activedCardIndex].gameObject.transform.position, Quaternion.identity) as ParticleSystemCleaner;
+        ParticleSystemCleaner fx = Instantiate(LightFX, Cards[activedCardIndex].gameObject.transform.position, Quaternion.identity);
         fx.transform.SetParent(Cards[activedCardIndex].gameObject.transform);
         
         activedCardIndex++;
@@ -350,7 +348,7 @@ public class HUDManager : MonoBehaviour
         {
             Cards[i].setCurrentChildIndex(ActivedCards[i].CurrentChildIndex);
             Cards[i].gameObject.SetActive(true);
-            ParticleSystemCleaner fx = Instantiate(LightFX, Cards[i].gameObject.transform.position, Quaternion.identity) as ParticleSystemCleaner;
+            ParticleSystemCleaner fx = Instantiate(LightFX, Cards[i].gameObject.transform.position, Quaternion.identity);
             fx.transform.SetParent(Cards[i].gameObject.transform);
         }
     }

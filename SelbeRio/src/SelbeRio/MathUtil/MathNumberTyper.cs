@@ -39,7 +39,7 @@ namespace SelbeRio.MathUtil
                             started = true;
                         }
                     }
-                    int currentValue = digits[i].CurrentChildIndex == NoValueIndex ? 0 : (int)digits[i].CurrentChildIndex;
+                    int currentValue = digits[i].CurrentChildIndex == NoValueIndex ? 0 : digits[i].CurrentChildIndex;
 
                     if (multiply > 0)
                     {
