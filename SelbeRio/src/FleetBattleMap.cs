@@ -291,7 +291,7 @@ public class FleetBattleMap : MonoBehaviour
                 target.transform.GetChild(2).gameObject.SetActive(false);
                 target.transform.GetChild(0).gameObject.SetActive(false);
                 // The hit marker shows only for ship cells, i.e. shape type other than NULL.
-                target.transform.GetChild(1).gameObject.SetActive((int)target.currentShapeType != 0);
+                target.transform.GetChild(1).gameObject.SetActive(target.currentShapeType != FleetBattleCell.ShapeType.NULL);
 
                 // Keeps the cell out of further clicks, groups and detection.
                 target.imune = true;
@@ -311,7 +311,7 @@ public class FleetBattleMap : MonoBehaviour
         Invoke("ResetGrid", 1f);
 
         // Shape progress and group clearing happen at launch, not at impact.
-        if ((int)target.currentShapeType != 0)
+        if (target.currentShapeType != FleetBattleCell.ShapeType.NULL)
         {
             // Shape types after NULL map to RightShapes in order, e.g. T_SHAPE (4) uses
             // RightShapes[3].
@@ -371,7 +371,7 @@ public class FleetBattleMap : MonoBehaviour
         for (int i = 0; i < Neighbors.Length; i++)
         {
             FleetBattleCell cell = Grid[Neighbors[i].x][Neighbors[i].y];
-            if ((int)cell.currentShapeType != 0 && !cell.imune)
+            if (cell.currentShapeType != FleetBattleCell.ShapeType.NULL && !cell.imune)
             {
                 valid = true;
                 break;

@@ -77,8 +77,7 @@ public class TestGrila : MonoBehaviour {
 		goodSound = SoundManager.getInstance ().addSound (goodClip, "SFX");
 		badSound = SoundManager.getInstance ().addSound (badClip, "SFX");
 
-		string jsonText = questionsJSON.text;
-		questions = JsonUtility.FromJson<QuestionArray> (jsonText);
+		questions = JsonUtility.FromJson<QuestionArray> (questionsJSON.text);
 		questionRandom = new Randomizer(questions.Items, false);
 
 		//listener pentru butoaning
@@ -100,7 +99,7 @@ public class TestGrila : MonoBehaviour {
 			asked = 0;
 			correctAnswersCount = 0;
 			finalFeedback.SetActive (false);
-			if (questionRandom.randomRule.getNumbersLeft () < 9) {
+			if (questionRandom.randomRule.getNumbersLeft () < toAsk) {
 				questionRandom.randomRule.Reset ();
 			}
 			PutQ ();

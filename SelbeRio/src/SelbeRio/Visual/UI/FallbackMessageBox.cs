@@ -27,6 +27,8 @@ namespace SelbeRio.Visual.UI
             }
         }
 
+        private const float baseResolutionWidth = 1024f;
+
         private Toggle toggle;
         private RectTransform dialogRect;
         private Canvas canvas;
@@ -77,8 +79,6 @@ namespace SelbeRio.Visual.UI
             uiCanvas.renderMode = RenderMode.ScreenSpaceOverlay;
             uiCanvas.overrideSorting = true;
             uiCanvas.sortingOrder = short.MaxValue;
-
-            const float baseResolutionWidth = 1024f;
 
             CanvasScaler scaler = gameObject.AddComponent<CanvasScaler>();
             scaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
@@ -277,7 +277,7 @@ namespace SelbeRio.Visual.UI
             lastSafeArea = safeArea;
 
             // Convert safe-area pixels into the current Canvas reference units.
-            float pixelsPerReferenceUnit = Mathf.Max(0.01f, Screen.width / 1024f);
+            float pixelsPerReferenceUnit = Mathf.Max(0.01f, Screen.width / baseResolutionWidth);
             float safeWidth = safeArea.width / pixelsPerReferenceUnit;
             float safeHeight = safeArea.height / pixelsPerReferenceUnit;
 
