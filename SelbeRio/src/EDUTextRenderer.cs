@@ -162,9 +162,8 @@ public class EDUTextRenderer : MonoBehaviour
             {
                 sprite = spriteDic[letterStr];
             }
-            catch(Exception e)
+            catch(Exception)
             {
-                e.GetType();
                 Debug.LogError("Dindt find sprite:" + letterStr); 
                 return;
             }

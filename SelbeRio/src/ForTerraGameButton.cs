@@ -52,8 +52,7 @@ public class ForTerraGameButton : MonoBehaviour {
 	void do4TerraCheck(){
 		try{
 			GetHtmlFromUrl(ForTerraCheckURL).Trim();
-		}catch(System.Exception e){
-			System.Type t = e.GetType();
+		}catch(System.Exception){
 		}
 		checkDone = true;
 	}
