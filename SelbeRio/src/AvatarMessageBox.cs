@@ -46,9 +46,9 @@ public class AvatarMessageBox : MonoBehaviour
     void Start()
     {
         //register for click handlers for all buttons.
-        foreach (GameObject i in buttons)
+        foreach (GameObject button in buttons)
         {
-            i.AddComponent<MouseEventSystem>().MouseEvent += AvatarMessageBox_MouseEvent;
+            button.AddComponent<MouseEventSystem>().MouseEvent += AvatarMessageBox_MouseEvent;
         }
     }
 
@@ -98,13 +98,13 @@ public class AvatarMessageBox : MonoBehaviour
         this.gameObject.SetActive(true);
         textRenderer.sentence = text;
         textRenderer.reload = true;
-        foreach (GameObject i in buttons)
-            i.SetActive(false);
+        foreach (GameObject button in buttons)
+            button.SetActive(false);
         // Duplicate entries are harmless. An empty array shows no buttons, so the player has
         // nothing to click to answer.
-        foreach (MessageBoxButton i in buttonsToShow)
+        foreach (MessageBoxButton buttonToShow in buttonsToShow)
         {
-            buttons[(int)i].SetActive(true);
+            buttons[(int)buttonToShow].SetActive(true);
         }
 
         // IDs start at -1 and are incremented before being returned: the first call returns 0,

@@ -40,11 +40,11 @@ public class ColorPallet : MonoBehaviour
     void Start()
     {
         //Loop thru each color sprite and wire up a click event
-        foreach (SpriteRenderer i in colors)
+        foreach (SpriteRenderer swatch in colors)
         {
             // The colour that gets reported is the swatch's SpriteRenderer tint. Retinting a
             // swatch in the scene changes the dye it offers.
-            i.gameObject.AddComponent<SpriteMouseEvent>().MouseEvent += doColorClick;
+            swatch.gameObject.AddComponent<SpriteMouseEvent>().MouseEvent += doColorClick;
         }
 
         //wire up the back button.

@@ -32,9 +32,9 @@ public class ColorPalletTester : MonoBehaviour
                     xStep = 0;
                     yStep++;
                 }
-                SpriteRenderer g = go.AddComponent<SpriteRenderer>();
-                g.sprite = baseSprite;
-                g.color = color;
+                SpriteRenderer swatch = go.AddComponent<SpriteRenderer>();
+                swatch.sprite = baseSprite;
+                swatch.color = color;
                 go.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
             }
         }

@@ -64,8 +64,8 @@ public class ContainerManager : MonoBehaviour
     protected void RandomizeSlots()
     {
         // The picture count of the first slot is used for every slot.
-        int count = Slots[0].GetComponentInChildren<ObjectSequence>().children.Length - 1;
-        slotRandom = new Randomizer(0, count, false);
+        int lastPictureIndex = Slots[0].GetComponentInChildren<ObjectSequence>().children.Length - 1;
+        slotRandom = new Randomizer(0, lastPictureIndex, false);
         foreach (Transform slot in Slots)
         {
             ObjectSequence[] objs = slot.GetComponentsInChildren<ObjectSequence>();

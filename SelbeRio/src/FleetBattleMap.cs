@@ -116,11 +116,11 @@ public class FleetBattleMap : MonoBehaviour
         //check for any shape fragment deactivated
         bool completeShape = true;
 
-        foreach (Transform shapes in RightShapes)
+        foreach (Transform shape in RightShapes)
         {
-            for (int i = 0; i < shapes.transform.childCount; i++)
+            for (int i = 0; i < shape.transform.childCount; i++)
             {
-                if (!shapes.transform.GetChild(i).gameObject.activeSelf)
+                if (!shape.transform.GetChild(i).gameObject.activeSelf)
                 {
                     completeShape = false;
                     // Any part still inactive leaves the round running.
@@ -149,11 +149,11 @@ public class FleetBattleMap : MonoBehaviour
         //check for any shape fragment deactivated
         bool completeShape = true;
 
-        foreach (Transform shapes in RightShapes)
+        foreach (Transform shape in RightShapes)
         {
-            for (int i = 0; i < shapes.transform.childCount; i++)
+            for (int i = 0; i < shape.transform.childCount; i++)
             {
-                if (!shapes.transform.GetChild(i).gameObject.activeSelf)
+                if (!shape.transform.GetChild(i).gameObject.activeSelf)
                 {
                     completeShape = false;
                     break;

@@ -16,10 +16,10 @@ public class GenderChoiceStep : CharacterCreatorStep
     void Start()
     {
         //Wire each genderchoice button up to a handler.
-        foreach(GameObject i in genderChoiceButtons)
+        foreach(GameObject button in genderChoiceButtons)
         {
             // The position in genderChoiceButtons decides the gender, so the array order matters.
-            i.AddComponent<MouseEventSystem>().MouseEvent += GenderClick;
+            button.AddComponent<MouseEventSystem>().MouseEvent += GenderClick;
         }
     }
 

@@ -44,19 +44,19 @@ public class HeadCustomizerStep : CharacterCreatorStep
     void Start()
     {
         //Wire up the click handlers for all of the (main) part buttons.
-        foreach (GameObject i in buttons)
+        foreach (GameObject button in buttons)
         {
-            i.AddComponent<MouseEventSystem>().MouseEvent += doPartCatClick;
+            button.AddComponent<MouseEventSystem>().MouseEvent += doPartCatClick;
         }
 
         //Loop thru all PartPickers.
         for (int x = 0; x < pickers.Length; x++)
         {
             //wire up events per picker (done, selection change, color change)
-            PartPicker i = pickers[x];
-            i.PartPickerDone += pickerDone;
-            i.PartSelected += partSelected;
-            i.ColorSelected += Picker_ColorSelected;
+            PartPicker picker = pickers[x];
+            picker.PartPickerDone += pickerDone;
+            picker.PartSelected += partSelected;
+            picker.ColorSelected += Picker_ColorSelected;
 
             //Default setup the current settings based on the character creator.
             var pack = getPack(categories[x]);
@@ -65,25 +65,25 @@ public class HeadCustomizerStep : CharacterCreatorStep
             if (match != null)
             {
                 //if it's not null then set the pickers values.
-                var part = getPartIndex(match, pack);
+                var partIndex = getPartIndex(match, pack);
                 // If the assigned part's name is not in the pack, the picker keeps its own default
                 // selection.
-                if (part != -1)
+                if (partIndex != -1)
                 {
-                    i.doSelect(part);
+                    picker.doSelect(partIndex);
                     // Every colour button gets the slot's color1, so a multi-colour part shows one
                     // colour on all of its buttons.
-                    for (int k = 0; k < i.colorButtons.Length; k++)
+                    for (int k = 0; k < picker.colorButtons.Length; k++)
                     {
                         //Also set all proper colors for the part.
-                        i.colorButtons[k].color = CharacterCreatorManager.getInstance().character.slots.GetSlot((SlotCategory)categories[x]).color1;
+                        picker.colorButtons[k].color = CharacterCreatorManager.getInstance().character.slots.GetSlot((SlotCategory)categories[x]).color1;
                     }
                 }
             }
             else if (match == null && categories[x] == PartCategory.FacialHair)
             {
                 //for facial hair, null is a valid option - so treat it appropriately.
-                i.doSelect(-1);
+                picker.doSelect(-1);
             }
         }
     }
@@ -295,10 +295,10 @@ public class HeadCustomizerStep : CharacterCreatorStep
     /// </summary>
     public override void CleanUp()
     {
-        foreach (PartPicker i in this.pickers)
+        foreach (PartPicker picker in this.pickers)
         {
-            i.CleanUp();
-            i.gameObject.SetActive(false);
+            picker.CleanUp();
+            picker.gameObject.SetActive(false);
         }
         mainButtonsHolder.SetActive(true);
     }

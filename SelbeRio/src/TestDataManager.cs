@@ -82,8 +82,8 @@ public class TestGrila : MonoBehaviour {
 
 		//listener pentru butoaning
 		for (int i = 0; i < answerButton.Length; i++) {
-			int temp = i;
-			answerButton [i].onClick.AddListener(() => {doAnswerClick(temp);});
+			int buttonIndex = i;
+			answerButton [i].onClick.AddListener(() => {doAnswerClick(buttonIndex);});
 		}
 
 		nextArrow.gameObject.AddComponent<MouseEventSystem> ().MouseEvent += doNextClick;
