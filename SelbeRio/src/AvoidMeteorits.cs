@@ -29,7 +29,7 @@ public class AvoidMeteorits : MonoBehaviour
         FSCreen.FadeEvent += FSCreen_FadeEvent;
 		// Regular meteors come from this randomizer. Refills use the fixed indices 3 and 4.
 		rndMeteor = Randomizer.CreateRandomizer<RandomizerRules.SemiRandom>(0, 2, false);
-        putQ();
+        StartLaunchingMeteors();
 		gameMenu.Restarted += RestartGame;
 
         GameTrackManager.getInstance().SaveToFile(null);
@@ -81,7 +81,7 @@ public class AvoidMeteorits : MonoBehaviour
         }
     }
 
-    void putQ()
+    void StartLaunchingMeteors()
     {
         InvokeRepeating("LaunchMeteor", 0.5f, launchMeteorTimer);
     }

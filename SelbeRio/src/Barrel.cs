@@ -9,15 +9,15 @@ public class Barrel : MonoBehaviour
     private ParticleSystem.MainModule psMain;
     public bool destroed = false;
     public float constantSize;
-    protected float i_size = 0.02f;
-    protected float s_size = 1f;
+    protected float smokeSizeStep = 0.02f;
+    protected float smokeSize = 1f;
 
     private int hp;
     // Start is called before the first frame update
     void Start()
     {
         gameObject.SetActive(true);
-        constantSize = s_size;
+        constantSize = smokeSize;
         psMain = smokeFX.main;
         hp = maxHP;
         // The barrel starts unsmoking, with smoke at its base size.
@@ -31,7 +31,7 @@ public class Barrel : MonoBehaviour
         // can restore it.
         maxHP = hp;
         psMain.startSizeX = constantSize;
-        s_size = constantSize;
+        smokeSize = constantSize;
         if (smokeFX.gameObject.activeSelf)
         {
             smokeFX.gameObject.SetActive(false);
@@ -57,8 +57,8 @@ public class Barrel : MonoBehaviour
             smokeFX.gameObject.SetActive(true);
         }
         // Each hit widens the smoke by 0.02. For example, 5 hits take the size from 1 to 1.1.
-        s_size += i_size;
-        psMain.startSizeX = s_size;
+        smokeSize += smokeSizeStep;
+        psMain.startSizeX = smokeSize;
         maxHP--;
     }
 

@@ -11,7 +11,7 @@ using UnityEngine;
 [ExecuteInEditMode]
 public class CreateSentences : MonoBehaviour
 {
-    private readonly string errorType = "Don't exist Prefab with name : ";
+    private readonly string notFoundMessage = "Don't exist Prefab with name : ";
     public GameObject[] lettersPrefab;
 
     [HideInInspector]
@@ -122,8 +122,8 @@ public class CreateSentences : MonoBehaviour
             if (notFoundObjectsKey.Count != 0)
             {
                 // Sorted ordinally; repeated missing characters each stay in the list.
-                var distinctObjects = notFoundObjectsKey.OrderBy(item => item, System.StringComparer.Ordinal);
-                Debug.LogWarning(errorType + string.Join(" ,", distinctObjects.ToArray()));
+                var sortedKeys = notFoundObjectsKey.OrderBy(item => item, System.StringComparer.Ordinal);
+                Debug.LogWarning(notFoundMessage + string.Join(" ,", sortedKeys.ToArray()));
             }
 
             reload = false;

@@ -16,14 +16,14 @@ public class DisapearPlatform : MonoBehaviour
     public bool canReappear;
     public float reappearDelay;
 
-    private float d_Delay;
-    private float r_Delay;
+    private float constantDetectDelay;
+    private float constantReappearDelay;
 
     // Start is called before the first frame update
     void Start()
     {
-        d_Delay = detectDelay;
-        r_Delay = reappearDelay;
+        constantDetectDelay = detectDelay;
+        constantReappearDelay = reappearDelay;
         coll = GetComponent<Collider2D>();
         // Only trigger entries from colliders tagged "foot" start the vanish.
         gameObject.GetOrAddComponent<ColliderEventSystem>().TriggerEntered += OnPLayerEnter;
@@ -52,7 +52,7 @@ public class DisapearPlatform : MonoBehaviour
                 // finished.
                 if (detectDelay <= 0 && !Animate)
                 {
-                    detectDelay = d_Delay;
+                    detectDelay = constantDetectDelay;
                     // Hiding the collider and renderer instead of deactivating the object keeps
                     // Update running for the reappear countdown.
                     coll.enabled = false;
@@ -71,7 +71,7 @@ public class DisapearPlatform : MonoBehaviour
             {
                 // The idle clip is restored before the platform becomes visible and solid again.
                 platformAnim.Play("platforma_care_dispare_idle");
-                reappearDelay = r_Delay;
+                reappearDelay = constantReappearDelay;
                 this.GetComponent<SpriteRenderer>().enabled = true;
                 coll.enabled = true;
             }

@@ -14,7 +14,7 @@ using static EDUTextRenderer;
 [RequireComponent(typeof(SortingGroup))]
 public class EDUTextRenderer : MonoBehaviour
 {
-    private readonly string errorType = "Don't exist Prefab with name : ";
+    private readonly string notFoundMessage = "Don't exist Prefab with name : ";
     public Vector3 sentenceObjectScale = Vector3.one;
     public Color sentenceObjectColor = Color.black;
     public PunctuationDefinition[] punctation;
@@ -196,8 +196,8 @@ public class EDUTextRenderer : MonoBehaviour
 
         if (notFoundObjectsKey.Count != 0)
         {
-            var distinctObjects = notFoundObjectsKey.OrderBy(item => item, System.StringComparer.Ordinal);
-            Debug.LogWarning(errorType + string.Join(" ,", distinctObjects.ToArray()));
+            var sortedKeys = notFoundObjectsKey.OrderBy(item => item, System.StringComparer.Ordinal);
+            Debug.LogWarning(notFoundMessage + string.Join(" ,", sortedKeys.ToArray()));
         }
 
 

@@ -74,10 +74,10 @@ public class FleetBattleMain : MonoBehaviour
             Destroy(currentMap.gameObject);
 
         // With randomMap off, mapIndex must be a valid index into Maps.
-        int random = randomMap ? mapRandom.getRandom() : mapIndex;
+        int index = randomMap ? mapRandom.getRandom() : mapIndex;
         currentMap = Instantiate(
-            Maps[random],
-            Maps[random].transform.position,
+            Maps[index],
+            Maps[index].transform.position,
             Quaternion.identity);
 
         // Activated explicitly so the copy runs even if its source in Maps is inactive.
@@ -113,14 +113,14 @@ public class FleetBattleMain : MonoBehaviour
         sManager.Play(bombFXClip, sManager.DefaultGameObject, override_prop: true);
     }
 
-    bool check = false;
+    bool resultRecorded = false;
 
     private void CurrentMap_GameDone(bool done)
     {
         // Records the result at most once per scene; any later GameDone is ignored.
-        if (check) return;
+        if (resultRecorded) return;
 
-        check = true;
+        resultRecorded = true;
         gameMenu.gameObject.SetActive(false);
 
         Debug.Log(done ? "END GAME GOOD!" : "END GAME BAD!");

@@ -95,7 +95,7 @@ public class HUDManager : MonoBehaviour
         Player.OnLifeCollected += OnPLayerCollectLife;
         Player.OnTakeLife += OnPlayerTakeLife;
         Player.OnDead += OnPlayerDead;
-        Player.OnGround += Player_OnJump;
+        Player.OnGround += Player_OnGround;
         Player.BarrelDestroyed += Player_BarrelDestroyed;
         Player.BoxOpened += Player_BoxOpened;
         // Seed counting is wired only when the player collects seeds.
@@ -118,7 +118,7 @@ public class HUDManager : MonoBehaviour
         sManager.Play(poofSoundClip, sManager.DefaultGameObject, true);
     }
 
-    private void Player_OnJump()
+    private void Player_OnGround()
     {
     }
 
